@@ -176,6 +176,19 @@ namespace UnityEngine
 			levels.First(l => l.Key == level).Value();
 		}
 
+		// A new script's serialized fields start as the engine's serializer leaves them: strings and
+		// arrays empty, not null. It gets Awake in the next frame.
+		internal static void Serialized(MonoBehaviour script)
+		{
+			foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.GetValue(script) != null) continue;
+				if (f.FieldType == typeof(string)) f.SetValue(script, "");
+				if (f.FieldType.IsArray) f.SetValue(script, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+			}
+			fresh.Add(script);
+		}
+
 		internal static MethodInfo Method(Type type, string name)
 		{
 			string key = type.FullName + "." + name;

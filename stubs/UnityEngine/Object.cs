@@ -38,7 +38,7 @@ namespace UnityEngine
 			if (!o) return;
 			o.destroyed = true;
 			GameObject g = o as GameObject;
-			if (g != null)
+			if (g is object)
 			{
 				foreach (Transform child in g.transform.children.ToArray()) DestroyImmediate(child.gameObject);
 				foreach (Component c in g.components) c.destroyed = true;
@@ -47,7 +47,7 @@ namespace UnityEngine
 				return;
 			}
 			Component comp = o as Component;
-			if (comp != null) comp.gameObject.components.Remove(comp);
+			if (comp is object) comp.gameObject.components.Remove(comp);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -102,7 +102,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);
-			if (c is MonoBehaviour) Host.fresh.Add((MonoBehaviour)c);
+			if (c is MonoBehaviour) Host.Serialized((MonoBehaviour)c);
 			return c;
 		}
 
