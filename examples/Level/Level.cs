@@ -86,7 +86,7 @@ public static class Level
 		camera.AddComponent<Camera>();
 		camera.AddComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseY;
 		camera.AddComponent<AudioSource>();
-		Animation slot = Child("Knife", Child("Weapons", camera, Vector3.zero), new Vector3(0.3f, -0.2f, 0.4f)).AddComponent<Animation>();
+		Animation slot = Child("Knife", Child("Weapons", camera, Vector3.zero), new Vector3(0.1f, -0.1f, 0.3f)).AddComponent<Animation>();
 		foreach (AnimationClip clip in new[] { melee.weapons[0].withdrawAnim, melee.weapons[0].idleAnim, melee.weapons[0].walkAnim, melee.weapons[0].attackAnim[0] })
 		{
 			slot.AddClip(clip, clip.name);
