@@ -380,9 +380,8 @@ public class FPSControllerExtended : MonoBehaviour
 				InvokeRepeating("FlashCounter",1.0f,1.0f);
 			}
 		}
-		// Exact zero works because counter only loses whole units from a whole start; a fractional
-		// flashlightTime would go below zero and skip this branch.
-		if(counter==0.0f)
+		// The battery is flat at zero or below, as a fractional counter steps past zero.
+		if(counter<=0.0f)
 		{
 			canFlash=false;
 			isFlash=false;

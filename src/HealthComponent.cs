@@ -36,14 +36,13 @@ public class HealthComponent : MonoBehaviour {
 	void SubtractHealth(float healthAmount) {
 		
 		if (hurtLayout) { //If we have the texture.
-			// Each hit makes its own overlay; a hit within hurtLayoutTime points go at the new
-			// object, so the older one is never removed.
+			// Each hit makes its own overlay, which its own showhurt clears and removes.
 			go = new GameObject ("HurtLayout");
 			go.transform.position = Vector3.zero;
 			go.AddComponent ("GUITexture");
 			go.guiTexture.pixelInset = new Rect (0, 0, Screen.width, Screen.height); //Set the pixel width and height.
 			
-			StartCoroutine("showhurt");
+			StartCoroutine(showhurt(go));
 		} 
 		// Health is not clamped and can go below zero.
 		health -= healthAmount;
@@ -51,7 +50,7 @@ public class HealthComponent : MonoBehaviour {
 		if(soundmgr.hurtSfx){audio.PlayOneShot(soundmgr.hurtSfx);}
 	}
 	
-	IEnumerator showhurt() {
+	IEnumerator showhurt(GameObject go) {
 		go.guiTexture.texture = hurtLayout; //Show the hurt image.
 		
 		yield return new WaitForSeconds(hurtLayoutTime); //Wait seconds.

@@ -99,7 +99,7 @@ namespace UnityEngine
 		static void Wake()
 		{
 			MonoBehaviour next;
-			while ((next = fresh.FirstOrDefault(b => !b || b.gameObject.activeInHierarchy)) != null)
+			while ((next = fresh.FirstOrDefault(b => !b || b.gameObject.activeInHierarchy)) is object)
 			{
 				fresh.Remove(next);
 				if (!next) continue;

@@ -53,6 +53,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject copy = Host.Clone((GameObject)original);
+			copy.name += "(Clone)";
 			copy.SetActive(true);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
