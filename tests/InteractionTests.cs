@@ -219,7 +219,7 @@ public class InteractionTests
 		Host.Mouse(0, true);
 		Host.Step();
 		Play.Hold("Mouse Y", 1f, 5);
-		door.SendMessage("OnCollisionEnter", new Collision { collider = GameObject.Find("Ground").collider });
+		door.SendMessage("OnCollisionEnter", new Collision());
 		Assert.False(interaction.usedoorphysics);
 		Assert.True(Camera.main.GetComponent<MouseLook>().enabled);
 		Host.Mouse(0, false);
@@ -242,7 +242,7 @@ public class InteractionTests
 		Assert.NotNull(GameObject.Find("Heavy Box").audio);
 		Assert.Null(GameObject.Find("Statue").rigidbody);
 		GameObject crate = GameObject.Find("Crate");
-		Collision hit = new Collision { collider = GameObject.Find("Ground").collider };
+		Collision hit = new Collision();
 		crate.SendMessage("OnCollisionEnter", hit);
 		Assert.Equal(0, Heard("Crate Impact"));
 		crate.SendMessage("OnCollisionEnter", hit);

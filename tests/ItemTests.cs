@@ -68,7 +68,6 @@ public class ItemTests
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(Screen.showCursor);
 		Play.ClickButton("A letter");
-		Host.Step();
 		Assert.True(Shows("Meet me at the lighthouse."));
 		Assert.Equal(2, Heard("Paper"));
 		Play.Press(KeyCode.Escape);

@@ -36,11 +36,12 @@ public static class Play
 		Host.Step();
 	}
 
-	/// <summary> Clicks the middle of the GUI button with that text, as drawn in the last frame. </summary>
+	/// <summary> Clicks the middle of the GUI button with that text, as drawn in the last frame, and
+	/// lets the next frame show the result. </summary>
 	public static void ClickButton(string text)
 	{
 		Rect r = Host.Drawn.First(d => d.kind == "Button" && d.text == text).rect;
 		Host.Click(r.x + r.width / 2f, r.y + r.height / 2f);
-		Host.Step();
+		Host.Step(2);
 	}
 }

@@ -83,11 +83,7 @@ namespace UnityEngine
 		public Transform transform { get { return collider.transform; } }
 	}
 
-	public class Collision
-	{
-		public Collider collider;
-		public GameObject gameObject { get { return collider.gameObject; } }
-	}
+	public class Collision { }
 
 	public class Rigidbody : Component
 	{

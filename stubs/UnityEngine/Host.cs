@@ -133,7 +133,6 @@ namespace UnityEngine
 			foreach (Repeat r in invokes.ToArray())
 			{
 				if (r.stopped || !r.owner || time < r.next - 1e-5) continue;
-				if (r.rate < 0f) r.stopped = true;
 				r.next += r.rate;
 				Call(r.owner, r.name);
 			}
