@@ -1,32 +1,13 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Seen;
 
 public class InteractionTests
 {
 	public InteractionTests()
 	{
 		Level.Load();
-	}
-
-	static bool Shows(string text)
-	{
-		return Host.Drawn.Any(d => d.text == text);
-	}
-
-	static bool Drawn(string texture)
-	{
-		return Host.Drawn.Any(d => d.texture && d.texture.name == texture);
-	}
-
-	static int Heard(string clip)
-	{
-		return Host.Played.Count(c => c.name == clip);
-	}
-
-	static Interactable Item(string name)
-	{
-		return GameObject.Find(name).GetComponent<Interactable>();
 	}
 
 	static void Touch(GameObject player, GameObject other, Vector3 moveDirection)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Seen;
 
 /// <summary> Receives a trigger's callFunction or a weapon's damage message on the caller's object. </summary>
 public class Receiver : MonoBehaviour
@@ -18,21 +19,6 @@ public class ItemTests
 	public ItemTests()
 	{
 		Level.Load();
-	}
-
-	static bool Shows(string text)
-	{
-		return Host.Drawn.Any(d => d.text == text);
-	}
-
-	static int Heard(string clip)
-	{
-		return Host.Played.Count(c => c.name == clip);
-	}
-
-	static Interactable Item(string name)
-	{
-		return GameObject.Find(name).GetComponent<Interactable>();
 	}
 
 	static bool Looking()
@@ -211,13 +197,12 @@ public class ItemTests
 	public void CameraCutWithoutACameraLogsAWarning()
 	{
 		UnityEngine.Object.Destroy(GameObject.Find("Monitor Camera"));
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		Play.Turn(330);
-		Play.Click(1);
-		Console.SetOut(console);
-		Assert.Contains("Warning: No camera were found as a child of Monitor", log.ToString());
+		string log = Logged(() =>
+		{
+			Play.Turn(330);
+			Play.Click(1);
+		});
+		Assert.Contains("Warning: No camera were found as a child of Monitor", log);
 		Assert.True(Looking());
 	}
 

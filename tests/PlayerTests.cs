@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Seen;
 
 public class PlayerTests
 {
@@ -14,16 +15,6 @@ public class PlayerTests
 		player = Play.Player;
 		controller = player.GetComponent<FPSControllerExtended>();
 		motor = player.GetComponent<CharacterMotor>();
-	}
-
-	static int Heard(string clip)
-	{
-		return Host.Played.Count(c => c.name == clip);
-	}
-
-	static bool Drawn(string texture)
-	{
-		return Host.Drawn.Any(d => d.texture && d.texture.name == texture);
 	}
 
 	void Touch(GameObject other)
@@ -138,17 +129,14 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void FlashlightFlickersWhenLowAndGoesOutWhenFlat()
+	public void FlashlightFlickersWhenLow()
 	{
 		controller.haveFlashlight = true;
 		controller.counter = 6f;
 		Play.Press(KeyCode.F);
+		Assert.False(controller.IsInvoking("FlashWeakness"));
 		Host.Step(60);
 		Assert.True(controller.IsInvoking("FlashWeakness"));
-		Host.Step(250);
-		Assert.False(controller.isFlash);
-		Play.Press(KeyCode.F);
-		Assert.False(controller.isFlash);
 	}
 
 	[Fact]

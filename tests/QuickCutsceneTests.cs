@@ -6,6 +6,7 @@ using QuickCutscene;
 using QuickCutscene.Utils;
 using UnityEngine;
 using Xunit;
+using static Seen;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -18,16 +19,6 @@ public class QuickCutsceneTests
 		Level.Load();
 		first = GameObject.Find("Cutscene").GetComponent<QuickCutsceneController>();
 		second = GameObject.Find("Second Cutscene").GetComponent<QuickCutsceneController>();
-	}
-
-	static string Logged(Action run)
-	{
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		run();
-		Console.SetOut(console);
-		return log.ToString();
 	}
 
 	static void SetField(object target, string field, object value)
