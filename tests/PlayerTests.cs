@@ -112,6 +112,7 @@ public class PlayerTests
 		Assert.Null(GameObject.Find("Flashlight Pickup"));
 		Play.Press(KeyCode.F);
 		Assert.True(controller.isFlash);
+		Assert.Equal(1, Heard("Flashlight Click"));
 		Assert.True(Drawn("Battery Bar"));
 		Host.Step(49);
 		Assert.Equal(99f, controller.counter);
@@ -176,6 +177,7 @@ public class PlayerTests
 		Assert.False(knife.activeSelf);
 		Assert.Equal(1.2f, player.transform.position.y, 1);
 		Host.Step(160);
+		Assert.True(Heard("Ladder Step") > 5);
 		Assert.False(controller.isLadder);
 		Assert.True(motor.enabled && player.GetComponent<CharacterController>().enabled);
 		Assert.True(player.transform.position.y > 4f);
