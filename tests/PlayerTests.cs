@@ -226,13 +226,7 @@ public class PlayerTests
 	[Fact]
 	public void J22_FallDamageAndDeathReloadTheLevel()
 	{
-		CharacterController body = player.GetComponent<CharacterController>();
-		body.transform.position += Vector3.up * 6f;
-		body.isGrounded = false;
-		Host.Step();
-		body.transform.position -= Vector3.up * 6f;
-		body.isGrounded = true;
-		Host.Step();
+		Play.Fall();
 		Assert.Equal(95f, player.GetComponent<HealthComponent>().health);
 		player.GetComponent<MeleeHandler>().weapons[0].have = true;
 		Play.Press(KeyCode.Alpha1);

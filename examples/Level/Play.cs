@@ -13,6 +13,18 @@ public static class Play
 		Hold("Mouse X", delta / Player.GetComponent<MouseLook>().sensitivityX, 1);
 	}
 
+	/// <summary> The host's physics: the player is lifted, falls and lands. </summary>
+	public static void Fall()
+	{
+		CharacterController body = Player.GetComponent<CharacterController>();
+		body.transform.position += Vector3.up * 6f;
+		body.isGrounded = false;
+		Host.Step();
+		body.transform.position -= Vector3.up * 6f;
+		body.isGrounded = true;
+		Host.Step();
+	}
+
 	public static void Hold(string axis, float value, int frames)
 	{
 		Host.Axis(axis, value);

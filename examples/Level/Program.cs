@@ -37,23 +37,12 @@ public static class Program
 		Report("Back to the list");
 		Play.Press(KeyCode.I);
 		Report("Close the inventory");
-		Fall();
+		Play.Fall();
+		Host.Step(40);
 		Report("Fall from a height");
 		Play.Turn(210);
 		Play.Click(0);
 		Report("Heal with the medkit");
-	}
-
-	/// <summary> The host's physics: the player is lifted, falls and lands. </summary>
-	static void Fall()
-	{
-		CharacterController body = Play.Player.GetComponent<CharacterController>();
-		body.transform.position += Vector3.up * 6f;
-		body.isGrounded = false;
-		Host.Step();
-		body.transform.position -= Vector3.up * 6f;
-		body.isGrounded = true;
-		Host.Step(40);
 	}
 
 	static void Report(string step)
