@@ -138,27 +138,36 @@ public class PlayerTests
 		Assert.False(controller.IsInvoking("FlashWeakness"));
 		Host.Step(60);
 		Assert.True(controller.IsInvoking("FlashWeakness"));
+		Play.Press(KeyCode.F);
+		Host.Step();
+		Assert.False(controller.IsInvoking("FlashWeakness"));
 	}
 
 	[Fact]
 	public void J4_BatteryRechargesAndAFractionalChargeStillRunsOut()
 	{
 		controller.haveFlashlight = true;
-		controller.counter = -3f;
-		Interactable battery = GameObject.Find("Battery").GetComponent<Interactable>();
-		battery.batteryRechargeTime = 2.5f;
-		Play.Turn(270);
-		Play.Click(0);
-		Assert.Equal(2.5f, controller.counter);
-		Assert.Equal(2.5f, controller.flashlightTime);
-		Assert.Equal(1, Heard("Battery Pickup"));
-		Assert.Null(GameObject.Find("Battery"));
+		controller.counter = 2.5f;
 		Play.Press(KeyCode.F);
 		Assert.True(controller.isFlash);
 		Host.Step(160);
 		Assert.False(controller.isFlash);
+		float flat = controller.counter;
 		Play.Press(KeyCode.F);
 		Assert.False(controller.isFlash);
+		Host.Step(150);
+		Assert.Equal(flat, controller.counter);
+		GameObject.Find("Battery").GetComponent<Interactable>().batteryRechargeTime = 20f;
+		Play.Turn(270);
+		Play.Click(0);
+		Assert.Equal(20f, controller.counter);
+		Assert.Equal(20f, controller.flashlightTime);
+		Assert.Equal(1, Heard("Battery Pickup"));
+		Assert.Null(GameObject.Find("Battery"));
+		Play.Press(KeyCode.F);
+		Host.Step(100);
+		Assert.True(controller.flash.light.enabled);
+		Assert.Equal(18f, controller.counter);
 	}
 
 	[Fact]
