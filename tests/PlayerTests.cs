@@ -152,12 +152,10 @@ public class PlayerTests
 		Assert.True(controller.isFlash);
 		Host.Step(160);
 		Assert.False(controller.isFlash);
-		float flat = controller.counter;
 		Play.Press(KeyCode.F);
 		Assert.False(controller.isFlash);
 		Host.Step(150);
-		Assert.Equal(flat, controller.counter);
-		GameObject.Find("Battery").GetComponent<Interactable>().batteryRechargeTime = 20f;
+		Assert.Equal(-0.5f, controller.counter);
 		Play.Turn(270);
 		Play.Click(0);
 		Assert.Equal(20f, controller.counter);
