@@ -164,13 +164,13 @@ public class FPSControllerExtended : MonoBehaviour
 		}
 		if(Camera.main.transform.FindChild("Weapons").childCount!=0)
 		{
-			// Only the last child in the Weapons list decides dontbob, since each pass overwrites
-			// it.
+			// dontbob is set while the drawn weapon has a walk animation of its own.
 			for(int i=Camera.main.transform.FindChild("Weapons").childCount,x=0;x<i;x++)
 			{
-				if(Camera.main.transform.FindChild("Weapons").GetChild(x).gameObject.activeSelf&&GetComponent<MeleeHandler>().weapons[0].walkAnim)
+				if(Camera.main.transform.FindChild("Weapons").GetChild(x).gameObject.activeSelf&&System.Array.Exists(GetComponent<MeleeHandler>().weapons,w=>w.slot==Camera.main.transform.FindChild("Weapons").GetChild(x)&&w.walkAnim))
 				{
 					dontbob=true;
+					break;
 				}
 				else
 				{
@@ -222,15 +222,16 @@ public class FPSControllerExtended : MonoBehaviour
 		}
 		else if(!(chcon.height==initialHeight))
 		{
-			// Standing up eases the body back to the Y stored when the crouch began.
+			// Standing up eases the body to currentY, its standing height.
 			transform.position = new Vector3(transform.position.x,Mathf.Lerp(transform.position.y,currentY,Time.deltaTime*crouchSmoothness),transform.position.z);
 			chcon.height=Mathf.Lerp(chcon.height,initialHeight,Time.deltaTime*crouchSmoothness);
 		
 			
 		}
 		// Once height and Y are within 0.01 of standing, snap both exactly and allow crouching
-		// again, since the lerps never fully arrive.
-		if(!isCrouching&&transform.position.y>=(currentY-0.01)&&chcon.height>=(initialHeight-0.01)&&!canCrouch)
+		// again, since the lerps never fully arrive. A sprint or a drag also clears canCrouch and
+		// gives it back itself.
+		if(!isCrouching&&transform.position.y>=(currentY-0.01)&&chcon.height>=(initialHeight-0.01)&&!canCrouch&&!drawsprint&&!GetComponent<FPInteraction>().ispull)
 		{
 			chcon.height=initialHeight;
 			transform.position = new Vector3(transform.position.x,currentY,transform.position.z);
@@ -281,7 +282,7 @@ public class FPSControllerExtended : MonoBehaviour
 			noup=true;
 			GetComponent<CharacterMotor>().jumping.enabled=false;
 
-			// The Y here is the height the player returns to when standing up.
+			// The Y here is the height to stand up to, unless ground is found below on release.
 			currentY=transform.position.y;
 			isCrouching=true;
 			
@@ -305,7 +306,13 @@ public class FPSControllerExtended : MonoBehaviour
 			GetComponent<CharacterMotor>().movement.maxBackwardsSpeed=walkSpeed;
 			GetComponent<CharacterMotor>().movement.maxSidewaysSpeed=walkSpeed;
 			GetComponent<CharacterMotor>().jumping.enabled=true;
-		
+			// The body stands at half its height over the ground below, which may lie higher or
+			// lower than where the crouch began.
+			RaycastHit ground;
+			if(Physics.Raycast(transform.position,-Vector3.up,out ground,initialHeight))
+			{
+				currentY=ground.point.y+initialHeight/2;
+			}
 		}
 		
 		// Sprint starts only when moving forward (Vertical over 0.1) and not crouched; canCrouch
@@ -321,9 +328,9 @@ public class FPSControllerExtended : MonoBehaviour
 
 		}
 		
-		// && binds before ||, so this also ends sprint on any frame with no forward or back input,
-		// unless crouched or pulling.
-		if(Input.GetKeyUp(sprintKey)&&canUp&&!noup||Input.GetAxis("Vertical")==0&&!isCrouching&&canCrouch&&!GetComponent<FPInteraction>().ispull)
+		// && binds before ||, so this also resets walk speed on any frame with no forward or back
+		// input, unless crouched, sprinting, cooling down or pulling.
+		if(Input.GetKeyUp(sprintKey)&&canUp&&!noup||Input.GetAxis("Vertical")==0&&!isCrouching&&canCrouch&&canUp&&!GetComponent<FPInteraction>().ispull)
 		{
 			GetComponent<CharacterMotor>().movement.maxForwardSpeed=walkSpeed;
 			drawsprint=false;
@@ -356,7 +363,7 @@ public class FPSControllerExtended : MonoBehaviour
 		}
 		else
 		{	
-			if(Physics.Raycast(new Vector3(transform.position.x,transform.position.y,transform.position.z+(transform.localScale.z)/3),Vector3.up,chcon.height+0.5f))
+			if(Physics.Raycast(transform.position+transform.forward*(transform.localScale.z/3),Vector3.up,chcon.height+0.5f))
 			{
 				verify=false;
 			}
@@ -486,8 +493,8 @@ public class FPSControllerExtended : MonoBehaviour
 	
 	}
 	/// <summary>
-	/// Forced sprint end after sprintDuration; canUp stays false so a key release cannot reset
-	/// sprint during the cooldown.
+	/// Forced sprint end after sprintDuration; canUp stays false so neither a key release nor
+	/// standing still can reset sprint during the cooldown.
 	/// </summary>
 	IEnumerator SprintTime()
 	{
@@ -553,7 +560,7 @@ public class FPSControllerExtended : MonoBehaviour
 			RaycastHit hit3;
 			// A ladder straight ahead within 1 unit means climbing up; otherwise a ladder below
 			// the player's centre means going down.
-			if(Physics.Raycast(transform.position,transform.TransformDirection(0, 0, 1),out hit3,1.0f)&&canUp)
+			if(Physics.Raycast(transform.position,transform.TransformDirection(0, 0, 1),out hit3,1.0f))
 			{
 				if(hit3.transform.gameObject.tag==ladderTag)
 				{
@@ -573,11 +580,12 @@ public class FPSControllerExtended : MonoBehaviour
 	IEnumerator ladderExit()
 	{
 		ladderExited=false;
-		// Eases up by half the Y scale plus the offset and forward by the Z scale plus the offset;
-		// the loop stops 0.1 short on either axis because the lerp never fully arrives.
-		while(transform.position.y<=((iniLadder.y+transform.localScale.y/2)+(ladderExitOffset-0.1))&&transform.position.z<=(iniLadder.z+transform.localScale.z+(ladderExitOffset-0.1f)))
+		// Eases up by half the Y scale plus the offset and forward, over the ladder, by the Z scale
+		// plus the offset; the loop stops 0.1 short on either axis because the lerp never fully
+		// arrives.
+		while(transform.position.y<=((iniLadder.y+transform.localScale.y/2)+(ladderExitOffset-0.1))&&Vector3.Dot(transform.position-iniLadder,transform.forward)<=(transform.localScale.z+(ladderExitOffset-0.1f)))
 		{
-			transform.position=Vector3.Lerp(transform.position,iniLadder+new Vector3(0,transform.localScale.y/2+ladderExitOffset,transform.localScale.z+ladderExitOffset),Time.deltaTime*4f);
+			transform.position=Vector3.Lerp(transform.position,iniLadder+new Vector3(0,transform.localScale.y/2+ladderExitOffset,0)+transform.forward*(transform.localScale.z+ladderExitOffset),Time.deltaTime*4f);
 			yield return null;
 		}
 		ladderExited=true;

@@ -106,6 +106,8 @@ public class InteractionTests
 		Assert.Same(Play.Player.transform, box.transform.parent);
 		Assert.Equal(0.8f, motor.movement.maxForwardSpeed);
 		Assert.False(Play.Player.GetComponent<MouseLook>().enabled);
+		Play.Press(KeyCode.C);
+		Assert.False(Play.Player.GetComponent<FPSControllerExtended>().isCrouching);
 		Vector3 start = box.transform.position;
 		Host.Axis("Vertical", 1f);
 		Host.Step(10);
