@@ -59,6 +59,7 @@ public bool usedoorphysics;
 private GameObject door;
 private Interactable doorinter;
 private GUIStyle documentstyle;
+private bool throwClick;
 
 // Use this for initialization
 void Start () {
@@ -74,6 +75,11 @@ void Start () {
 
 // Update is called once per frame
 void Update () {
+	// The right click is kept for the next physics step, which may come frames later.
+	if(Input.GetMouseButtonDown(1))
+	{
+		throwClick = true;
+	}
 	if(ispull)//if player are dragging obj
 	{
 		if(pickedObject)
@@ -153,6 +159,14 @@ void Update () {
 				{
 					isInView = true;
 					Interactable inter = hit.transform.GetComponent<Interactable>();
+					// Moving straight from one interactable to another restores the first one.
+					if(viewobject && viewobject != hit.transform.gameObject && viewobject.GetComponentInChildren<Interactable>().isHighlightable)
+					{
+						foreach(Renderer r in viewobject.GetComponentsInChildren<Renderer>())
+						{
+							r.material.shader = inis;
+						}
+					}
 					viewobject = hit.transform.gameObject;
 					switch(inter.objectType)
 					{
@@ -680,7 +694,7 @@ void FixedUpdate()
 {
 	// A right click throws a grabbed object. ispull excludes dragged objects, which can only be
 	// released.
-	if(Input.GetMouseButtonDown(1) && ray == false && showdoc == false && viewMode == false && ispull == false)
+	if(throwClick && ray == false && showdoc == false && viewMode == false && ispull == false)
 	{
 		DestroyImmediate(pickedObject.GetComponent<FixedJoint>());
 		pickedObject.collider.attachedRigidbody.useGravity = true;
@@ -691,6 +705,7 @@ void FixedUpdate()
 		ray = true;
 		pickedObject = null;
 	}
+	throwClick = false;
 }
 
 void OnGUI () {

@@ -45,6 +45,10 @@ public class InteractionTests
 		Play.Turn(15);
 		Assert.Equal("Diffuse", statue.shader.name);
 		Assert.True(Drawn("Default Cursor"));
+		Play.Turn(0);
+		Play.Turn(30);
+		Assert.Equal("Diffuse", statue.shader.name);
+		Assert.Equal("Toon/Basic Outline", GameObject.Find("Crate").renderer.material.shader.name);
 	}
 
 	[Fact]
@@ -87,8 +91,9 @@ public class InteractionTests
 		Host.Step();
 		Assert.Null(crate.GetComponent<FixedJoint>());
 		Assert.True(crate.rigidbody.useGravity);
+		Time.captureFramerate = 100;
 		Host.Mouse(0, true);
-		Host.Step();
+		Host.Step(2);
 		Play.Click(1);
 		Assert.Null(crate.GetComponent<FixedJoint>());
 		Assert.True(crate.rigidbody.useGravity);

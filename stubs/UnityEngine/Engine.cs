@@ -79,7 +79,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return now.Contains(key.ToString()); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key.ToString()); }
-		public static bool GetKey(string name) { return GetKey(KeyNamed(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(KeyNamed(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }

@@ -21,7 +21,7 @@ namespace UnityEngine
 		internal static List<Repeat> invokes = new List<Repeat>();
 		internal static List<KeyValuePair<string, Action>> levels = new List<KeyValuePair<string, Action>>();
 		internal static string level, pendingLevel;
-		internal static double time;
+		internal static double time, fixedTime;
 		internal static float audioTime;
 		internal static int frame;
 		internal static Vector2? click;
@@ -57,14 +57,14 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToArray()) Object.DestroyImmediate(g);
 			objects.Clear(); fresh.Clear(); doomed.Clear(); routines.Clear(); invokes.Clear(); levels.Clear(); played.Clear(); drawn.Clear();
 			Input.held.Clear(); Input.now.Clear(); Input.down.Clear(); Input.up.Clear(); Input.axes.Clear();
-			level = pendingLevel = null; time = 0; audioTime = 0f; frame = 0; click = null;
+			level = pendingLevel = null; time = fixedTime = 0; audioTime = 0f; frame = 0; click = null;
 			Time.timeScale = 1f; Time.captureFramerate = 0; Time.deltaTime = 0f;
 			Screen.lockCursor = false; Screen.showCursor = true;
 			Random.source = new System.Random(1);
 		}
 
-		/// <summary> Runs one frame: input, Awake, Start, FixedUpdate, Update, coroutines and invokes,
-		/// clocks, OnGUI, then a pending level load. </summary>
+		/// <summary> Runs one frame: input, Awake, Start, FixedUpdate once per 0.02 s of game time passed,
+		/// Update, coroutines and invokes, clocks, OnGUI, then a pending level load. </summary>
 		public static void Step()
 		{
 			frame++;
@@ -74,7 +74,7 @@ namespace UnityEngine
 			audioTime += frameTime;
 			Input.Edge();
 			Wake();
-			Call("FixedUpdate");
+			for (; fixedTime + 0.02f <= time + 1e-5; fixedTime += 0.02f) Call("FixedUpdate");
 			Call("Update");
 			Tick();
 			foreach (Animation a in Object.FindObjectsOfType(typeof(Animation))) a.Tick(Time.deltaTime);

@@ -221,9 +221,8 @@ namespace QuickCutscene.Demo
 		// Update is called once per frame
 		void Update () 
 		{
-			// GetKey is true on every frame the key is held, so the level keeps reloading for as
-			// long as 0 is down.
-			if(Input.GetKey("0"))
+			// GetKeyDown is true only on the frame 0 is pressed, so holding it reloads once.
+			if(Input.GetKeyDown("0"))
 			{
 				Application.LoadLevel(Application.loadedLevel);
 			}
