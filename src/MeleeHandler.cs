@@ -90,7 +90,7 @@ public class MeleeHandler : MonoBehaviour {
 						if (Input.GetAxis("Horizontal") != 0 || Input.GetAxis("Vertical") != 0) {
 							// Walk and idle are not started while an attack or withdraw clip
 							// plays, so they never cut those clips short.
-							if (GetComponent<CharacterController>().isGrounded && weap.walkAnim && !weap.slot.animation.IsPlaying(weap.attackAnim[chosenmelee].name)) {
+							if (GetComponent<CharacterController>().isGrounded && weap.walkAnim && weap.attackAnim.Length > 0 && !weap.slot.animation.IsPlaying(weap.attackAnim[chosenmelee].name)) {
 								if (weap.withdrawAnim) {
 									if (!weap.slot.animation.IsPlaying(weap.withdrawAnim.name)) {
 										weap.slot.animation.Play(weap.walkAnim.name, PlayMode.StopSameLayer);
@@ -137,7 +137,9 @@ public class MeleeHandler : MonoBehaviour {
 								weap.slot.animation.CrossFade(weap.attackAnim[chosenmelee].name, 0.3f, PlayMode.StopSameLayer);
 								// CompleteOthers queues idle to start only after the attack
 								// finishes, returning the weapon to rest.
-								weap.slot.animation.CrossFadeQueued(weap.idleAnim.name, 0.3f, QueueMode.CompleteOthers);
+								if (weap.idleAnim) {
+									weap.slot.animation.CrossFadeQueued(weap.idleAnim.name, 0.3f, QueueMode.CompleteOthers);
+								}
 								// The coroutine arms damage after damageDelay, so the ray only
 								// counts partway into the swing.
 								StartCoroutine("attack");
@@ -151,7 +153,9 @@ public class MeleeHandler : MonoBehaviour {
 							currentweap = weap.slot.gameObject;
 							attackAnimName = weap.attackAnim[chosenmelee].name;
 							weap.slot.animation.CrossFade(weap.attackAnim[chosenmelee].name, 0.3f, PlayMode.StopSameLayer);
-							weap.slot.animation.CrossFadeQueued(weap.idleAnim.name, 0.3f, QueueMode.CompleteOthers);
+							if (weap.idleAnim) {
+								weap.slot.animation.CrossFadeQueued(weap.idleAnim.name, 0.3f, QueueMode.CompleteOthers);
+							}
 							StartCoroutine("attack");
 							if (weap.attackSfx) {
 								audio.PlayOneShot(weap.attackSfx);
@@ -167,6 +171,8 @@ public class MeleeHandler : MonoBehaviour {
 						HideAllWeapons();
 						weap.slot.gameObject.SetActive(true);
 						activeWeapon = weap;
+						// chosenmelee indexes the attack clips of the weapon drawn last.
+						chosenmelee = 0;
 						if (weap.withdrawAnim) {
 							weap.slot.animation[weap.withdrawAnim.name].speed = 1f;
 							weap.slot.animation.Play(weap.withdrawAnim.name);
@@ -188,12 +194,13 @@ public class MeleeHandler : MonoBehaviour {
 								weap.slot.animation.Play(weap.withdrawAnim.name, PlayMode.StopSameLayer);
 								currentweap = weap.slot.gameObject;
 								check = true;
+								activeWeapon = null;
 							}
 						}						
 						else {
 							weap.slot.gameObject.SetActive(false);
+							activeWeapon = null;
 						}
-						activeWeapon = null;					
 					}
 				}
 			}
