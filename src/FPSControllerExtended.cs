@@ -313,6 +313,7 @@ public class FPSControllerExtended : MonoBehaviour
 			{
 				currentY=ground.point.y+initialHeight/2;
 			}
+		
 		}
 		
 		// Sprint starts only when moving forward (Vertical over 0.1) and not crouched; canCrouch
