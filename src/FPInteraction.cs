@@ -52,8 +52,8 @@ private GUIStyle style;
 private bool viewMode;
 private string viewedText;
 private GameObject viewobject;
-private Shader inis;
-private SubtitleManager guimamanger;
+private Shader iniShader;
+private SubtitleManager guimanager;
 [HideInInspector]
 public bool usedoorphysics;
 private GameObject door;
@@ -70,7 +70,7 @@ void Start () {
 	this.style.normal.textColor = this.examineTextColor;
 	this.style.fontStyle = this.examineFontStyle;
 	this.style.font = this.examineFont;
-	this.guimamanger = FindObjectOfType<SubtitleManager>();
+	this.guimanager = FindObjectOfType<SubtitleManager>();
 }
 
 // Update is called once per frame
@@ -139,8 +139,8 @@ void Update () {
 			Camera.main.GetComponent<MouseLook>().enabled = true;
 			camcut.enabled = false;
 			Screen.showCursor = false;
-			guimamanger.showtext = false;
-			guimamanger.StopCoroutine("textCount");
+			guimanager.showtext = false;
+			guimanager.StopCoroutine("textCount");
 			ray = true;
 			viewMode = false;
 			audio.enabled = true;
@@ -164,7 +164,7 @@ void Update () {
 					{
 						foreach(Renderer r in viewobject.GetComponentsInChildren<Renderer>())
 						{
-							r.material.shader = inis;
+							r.material.shader = iniShader;
 						}
 					}
 					viewobject = hit.transform.gameObject;
@@ -210,16 +210,15 @@ void Update () {
 					{
 						if(inter.isHighlightable)
 						{
-							Renderer[] rendres = viewobject.GetComponentsInChildren<Renderer>();
-							foreach(Renderer r in rendres)
+							foreach(Renderer r in viewobject.GetComponentsInChildren<Renderer>())
 							{
-								// inis is a single shared field. It only records a shader that is
+								// iniShader is a single shared field. It only records a shader that is
 								// not the outline shader, so repeated frames on the same object
 								// never overwrite it with the outline. Every renderer is later
 								// restored to this one shader.
 								if(r.material.shader != Shader.Find("Toon/Basic Outline"))
 								{
-									inis = r.material.shader;
+									iniShader = r.material.shader;
 								}
 								r.material.shader = Shader.Find("Toon/Basic Outline");
 								r.material.SetColor("_OutlineColor", inter.highlightColor);
@@ -240,8 +239,8 @@ void Update () {
 								}
 							}
 						}
-						guimamanger.showtext = false;
-						guimamanger.StopCoroutine("textCount");
+						guimanager.showtext = false;
+						guimanager.StopCoroutine("textCount");
 						Destroy(hit.transform.gameObject);
 					}
 					//Physical Use
@@ -285,10 +284,9 @@ void Update () {
 						ray = false;
 						if(viewobject && viewobject.GetComponentInChildren<Interactable>().isHighlightable)
 						{
-							Renderer[] ra = viewobject.GetComponentsInChildren<Renderer>();
-							foreach(Renderer r in ra)
+							foreach(Renderer r in viewobject.GetComponentsInChildren<Renderer>())
 							{
-								r.material.shader = inis;
+								r.material.shader = iniShader;
 							}
 						}
 					}
@@ -318,10 +316,9 @@ void Update () {
 							viewMode = true;
 							if(viewobject && viewobject.GetComponentInChildren<Interactable>().isHighlightable)
 							{
-								Renderer[] ra = viewobject.GetComponentsInChildren<Renderer>();
-								foreach(Renderer r in ra)
+								foreach(Renderer r in viewobject.GetComponentsInChildren<Renderer>())
 								{
-									r.material.shader = inis;
+									r.material.shader = iniShader;
 								}
 							}
 						}
@@ -342,8 +339,8 @@ void Update () {
 							ray = false;
 							showdoc = true;
 							this.currentCursor = true;
-							guimamanger.showtext = false;
-							guimamanger.StopCoroutine("textCount");
+							guimanager.showtext = false;
+							guimanager.StopCoroutine("textCount");
 							if(inter.pauseGame == true)
 							{
 								GetComponent<MouseLook>().enabled = false;
@@ -366,8 +363,8 @@ void Update () {
 						{
 							AudioSource.PlayClipAtPoint(inter.keyPickupSfx, transform.position);
 						}
-						guimamanger.showtext = false;
-						guimamanger.StopCoroutine("textCount");
+						guimanager.showtext = false;
+						guimanager.StopCoroutine("textCount");
 						Destroy(hit.transform.gameObject);
 					}
 					//Flash pickup
@@ -378,8 +375,8 @@ void Update () {
 						{
 							AudioSource.PlayClipAtPoint(inter.flashlightPickupSfx, transform.position);
 						}
-						guimamanger.showtext = false;
-						guimamanger.StopCoroutine("textCount");
+						guimanager.showtext = false;
+						guimanager.StopCoroutine("textCount");
 						Destroy(hit.transform.gameObject);
 					}
 					//Trigger use
@@ -625,10 +622,9 @@ void Update () {
 				{
 					if(viewobject && viewobject.GetComponentInChildren<Interactable>().isHighlightable)
 					{
-						Renderer[] rendress = viewobject.GetComponentsInChildren<Renderer>();
-						foreach(Renderer r in rendress)
+						foreach(Renderer r in viewobject.GetComponentsInChildren<Renderer>())
 						{
-							r.material.shader = inis;
+							r.material.shader = iniShader;
 						}
 					}
 					this.currentCursor = true;
@@ -639,10 +635,9 @@ void Update () {
 			{
 				if(viewobject && viewobject.GetComponentInChildren<Interactable>().isHighlightable)
 				{
-					Renderer[] rendr = viewobject.GetComponentsInChildren<Renderer>();
-					foreach(Renderer r in rendr)
+					foreach(Renderer r in viewobject.GetComponentsInChildren<Renderer>())
 					{
-						r.material.shader = inis;
+						r.material.shader = iniShader;
 					}
 				}
 				// While a physical door is being swung, the cursor is not switched back to the
@@ -856,10 +851,10 @@ void ShowSubtitle()
 	// The placeholder examine text is never shown as a subtitle.
 	if(viewedText != "Examine text here...")
 	{
-		guimamanger.style = this.style;
-		guimamanger.text = viewedText;
-		guimamanger.texttime = examineTextTime;
-		guimamanger.StartCoroutine("textCount");
+		guimanager.style = this.style;
+		guimanager.text = viewedText;
+		guimanager.texttime = examineTextTime;
+		guimanager.StartCoroutine("textCount");
 	}
 }
 
