@@ -713,7 +713,7 @@ void OnGUI () {
 			// cursor.
 			if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.examineCursor.width / 2), (float)(Screen.height / 2 - this.examineCursor.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - this.examineCursor.width / 2, Screen.height / 2 - this.examineCursor.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 			}
 			break;
 		case objtype.Physical:
@@ -721,70 +721,70 @@ void OnGUI () {
 			{
 				if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 				{
-					GUI.DrawTexture(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+					GUI.DrawTexture(new Rect(Screen.width / 2, Screen.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 				}
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.grabUseCursor.width), (float)(Screen.height / 2), (float)this.grabUseCursor.width, (float)this.grabUseCursor.height), this.grabUseCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - this.grabUseCursor.width, Screen.height / 2, this.grabUseCursor.width, this.grabUseCursor.height), this.grabUseCursor);
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.grabUseCursor.width), (float)(Screen.height / 2), (float)this.grabUseCursor.width, (float)this.grabUseCursor.height), this.grabUseCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - this.grabUseCursor.width, Screen.height / 2, this.grabUseCursor.width, this.grabUseCursor.height), this.grabUseCursor);
 			}
 			break;
 		case objtype.Key:
 			if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2, Screen.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 			}
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.pickupCursor.width), (float)(Screen.height / 2), (float)this.pickupCursor.width, (float)this.pickupCursor.height), this.pickupCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.pickupCursor.width, Screen.height / 2, this.pickupCursor.width, this.pickupCursor.height), this.pickupCursor);
 			break;
 		case objtype.weapon:
 			if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2, Screen.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 			}
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.pickupCursor.width), (float)(Screen.height / 2), (float)this.pickupCursor.width, (float)this.pickupCursor.height), this.pickupCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.pickupCursor.width, Screen.height / 2, this.pickupCursor.width, this.pickupCursor.height), this.pickupCursor);
 			break;
 		case objtype.Door:
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.grabUseCursor.width / 2), (float)(Screen.height / 2 - this.grabUseCursor.height / 2), (float)this.grabUseCursor.width, (float)this.grabUseCursor.height), this.grabUseCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.grabUseCursor.width / 2, Screen.height / 2 - this.grabUseCursor.height / 2, this.grabUseCursor.width, this.grabUseCursor.height), this.grabUseCursor);
 			break;
 		case objtype.battery:
 			if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2, Screen.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 			}
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.pickupCursor.width), (float)(Screen.height / 2), (float)this.pickupCursor.width, (float)this.pickupCursor.height), this.pickupCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.pickupCursor.width, Screen.height / 2, this.pickupCursor.width, this.pickupCursor.height), this.pickupCursor);
 			break;
 		case objtype.first:
 			if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2, Screen.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 			}
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.pickupCursor.width), (float)(Screen.height / 2), (float)this.pickupCursor.width, (float)this.pickupCursor.height), this.pickupCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.pickupCursor.width, Screen.height / 2, this.pickupCursor.width, this.pickupCursor.height), this.pickupCursor);
 			break;
 		case objtype.doc:
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.examineCursor.width / 2), (float)(Screen.height / 2 - this.examineCursor.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.pickupCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.examineCursor.width / 2, Screen.height / 2 - this.examineCursor.height / 2, this.examineCursor.width, this.examineCursor.height), this.pickupCursor);
 			break;
 		case objtype.flash:
 			if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2, Screen.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 			}
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.pickupCursor.width), (float)(Screen.height / 2), (float)this.pickupCursor.width, (float)this.pickupCursor.height), this.pickupCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.pickupCursor.width, Screen.height / 2, this.pickupCursor.width, this.pickupCursor.height), this.pickupCursor);
 			break;
 		case objtype.triger:
 			if(viewobject.GetComponent<Interactable>().triggerCount == -1 || viewobject.GetComponent<Interactable>().triggerCount > 0)
 			{
 				if(viewobject && viewobject.GetComponent<Interactable>().examineText != "Examine text here..." && viewobject.GetComponent<Interactable>().examineText != string.Empty)
 				{
-					GUI.DrawTexture(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+					GUI.DrawTexture(new Rect(Screen.width / 2, Screen.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 				}
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.grabUseCursor.width), (float)(Screen.height / 2), (float)this.grabUseCursor.width, (float)this.grabUseCursor.height), this.grabUseCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - this.grabUseCursor.width, Screen.height / 2, this.grabUseCursor.width, this.grabUseCursor.height), this.grabUseCursor);
 			}
 			break;
 		case objtype.camCut:
 			if(viewMode == false)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.examineCursor.width / 2), (float)(Screen.height / 2 - this.examineCursor.height / 2), (float)this.examineCursor.width, (float)this.examineCursor.height), this.examineCursor);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - this.examineCursor.width / 2, Screen.height / 2 - this.examineCursor.height / 2, this.examineCursor.width, this.examineCursor.height), this.examineCursor);
 			}
 			break;
 		}
@@ -794,7 +794,7 @@ void OnGUI () {
 		// The default crosshair is hidden while the inventory is open.
 		if(GetComponent<SampleInventory>().isInventory == false)
 		{
-			GUI.DrawTexture(new Rect((float)(Screen.width / 2 - this.defaultCursor.width / 2), (float)(Screen.height / 2 - this.defaultCursor.height / 2), (float)this.defaultCursor.width, (float)this.defaultCursor.height), this.defaultCursor);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - this.defaultCursor.width / 2, Screen.height / 2 - this.defaultCursor.height / 2, this.defaultCursor.width, this.defaultCursor.height), this.defaultCursor);
 		}
 	}
 	if(showdoc == true)
