@@ -28,7 +28,7 @@ public class MeleeHandler : MonoBehaviour {
 		public float damageDelay = 1.5f;
 		public LayerMask hitLayer;
 	}
-	private bool check;
+	private bool holstering;
 	private GameObject currentweap;
 	private string attackAnimName;
 	private bool canDamage;
@@ -60,10 +60,10 @@ public class MeleeHandler : MonoBehaviour {
 		}
 	}	
 	private void Update() {
-		// check is set only by holstering with a withdraw clip; the object is hidden once that
+		// holstering is set only by a holster with a withdraw clip; the object is hidden once that
 		// reversed clip stops playing.
-		if (check && !currentweap.animation.isPlaying) {
-			check = false;
+		if (holstering && !currentweap.animation.isPlaying) {
+			holstering = false;
 			currentweap.SetActive(false);
 		}
 		// Damage is armed only while the chosen attack clip still plays, so a hit cannot land
@@ -73,7 +73,7 @@ public class MeleeHandler : MonoBehaviour {
 		}
 		if (weapons.Length > 0) {
 			foreach (weaponS weap in weapons) {
-				if (weap.slot.gameObject.activeSelf && !check) {
+				if (weap.slot.gameObject.activeSelf && !holstering) {
 					RaycastHit hit;
 					// The ray starts at the weapon slot and uses this object's forward direction;
 					// canDamage makes each swing deal damage at most once.
@@ -163,9 +163,9 @@ public class MeleeHandler : MonoBehaviour {
 						}
 					}					
 				}
-				// Ignored while a holster animation is still running (check), so the weapon cannot
+				// Ignored while a holster animation is still running, so the weapon cannot
 				// be redrawn mid-holster.
-				if (Input.GetKeyDown(weap.inputKey) && weap.have && !check) {
+				if (Input.GetKeyDown(weap.inputKey) && weap.have && !holstering) {
 					if (!weap.slot.gameObject.activeSelf) {
 						// Only one weapon is shown at a time.
 						HideAllWeapons();
@@ -193,7 +193,7 @@ public class MeleeHandler : MonoBehaviour {
 								weap.slot.animation[weap.withdrawAnim.name].time= weap.slot.animation[weap.withdrawAnim.name].length;
 								weap.slot.animation.Play(weap.withdrawAnim.name, PlayMode.StopSameLayer);
 								currentweap = weap.slot.gameObject;
-								check = true;
+								holstering = true;
 								activeWeapon = null;
 							}
 						}						
