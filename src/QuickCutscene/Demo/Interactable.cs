@@ -263,17 +263,17 @@ namespace QuickCutscene.Demo
 			// the ground plane.
 			cameraDirection.y = 0.0f; // kill camera pitch
 			//Makes a quaternian to simulate where the camera is looking at.
-			Quaternion CAMraternionToWorld = Quaternion.FromToRotation(Vector3.forward, cameraDirection);
+			Quaternion cameraToWorld = Quaternion.FromToRotation(Vector3.forward, cameraDirection);
 			
 			//Obtains the world direction.
-			Vector3 moveDirection = CAMraternionToWorld * worldDirection;
+			Vector3 moveDirection = cameraToWorld * worldDirection;
 			
 			//Take a copy of the horzontal and vertical axes to clamp and use later.
-			Vector2 axisSqrMag = new Vector2(h, v);
+			Vector2 axes = new Vector2(h, v);
 			
 			// A diagonal with h = 1 and v = 1 has magnitude 1.414, which is clamped to 1. This
 			// keeps diagonals no faster than straight input.
-			speed = Mathf.Clamp (axisSqrMag.magnitude, 0f, 1f);//Display's the masgnitude of movement as an animation.
+			speed = Mathf.Clamp (axes.magnitude, 0f, 1f);//Display's the masgnitude of movement as an animation.
 			
 			// Below this threshold the stick is treated as at rest, so a tiny drift cannot turn
 			// the character.
