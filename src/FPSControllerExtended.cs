@@ -165,9 +165,9 @@ public class FPSControllerExtended : MonoBehaviour
 		if(Camera.main.transform.FindChild("Weapons").childCount!=0)
 		{
 			// dontbob is set while the drawn weapon has a walk animation of its own.
-			for(int i=Camera.main.transform.FindChild("Weapons").childCount,x=0;x<i;x++)
+			for(int i=0;i<Camera.main.transform.FindChild("Weapons").childCount;i++)
 			{
-				if(Camera.main.transform.FindChild("Weapons").GetChild(x).gameObject.activeSelf&&System.Array.Exists(GetComponent<MeleeHandler>().weapons,w=>w.slot==Camera.main.transform.FindChild("Weapons").GetChild(x)&&w.walkAnim))
+				if(Camera.main.transform.FindChild("Weapons").GetChild(i).gameObject.activeSelf&&System.Array.Exists(GetComponent<MeleeHandler>().weapons,w=>w.slot==Camera.main.transform.FindChild("Weapons").GetChild(i)&&w.walkAnim))
 				{
 					dontbob=true;
 					break;
@@ -465,10 +465,10 @@ public class FPSControllerExtended : MonoBehaviour
 			GetComponent<CharacterMotor>().enabled=false;
 			chcon.enabled=false;
 			transform.Translate(0, 1*ladderSpeed*Time.deltaTime, 0);
-			RaycastHit hit2;
+			RaycastHit hit;
 			// Climbing up ends when a forward ray from the lower body no longer hits within 1
 			// unit; ladderExit then moves the player over the top.
-			if(!Physics.Raycast(new Vector3(transform.position.x,transform.position.y-transform.localScale.y/2,transform.position.z),transform.forward,out hit2,1f))
+			if(!Physics.Raycast(new Vector3(transform.position.x,transform.position.y-transform.localScale.y/2,transform.position.z),transform.forward,out hit,1f))
 			{
 				chcon.enabled=true;
 				iniLadder=transform.position;
@@ -558,12 +558,12 @@ public class FPSControllerExtended : MonoBehaviour
 	{
 		if(other.gameObject.tag==ladderTag)
 		{
-			RaycastHit hit3;
+			RaycastHit hit;
 			// A ladder straight ahead within 1 unit means climbing up; otherwise a ladder below
 			// the player's centre means going down.
-			if(Physics.Raycast(transform.position,transform.TransformDirection(0, 0, 1),out hit3,1.0f))
+			if(Physics.Raycast(transform.position,transform.TransformDirection(0, 0, 1),out hit,1.0f))
 			{
-				if(hit3.transform.gameObject.tag==ladderTag)
+				if(hit.transform.gameObject.tag==ladderTag)
 				{
 				godown=false;
 				}
